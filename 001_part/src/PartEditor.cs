@@ -1,0 +1,163 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Manages selection and editing of the part chain and its obstacle buttons.
+/// </summary>
+public class PartEditor : MonoBehaviour
+{
+    private static PartEditor _I;
+
+    public GameObject addPartButton;
+    
+    public static PartEditor I
+    {
+        get
+        {
+            if (_I == null)
+                _I = FindObjectOfType<PartEditor>();
+            return _I;
+        }
+    }
+
+    public Part start;
+
+    private Part selected;
+
+    public GameObject basePart;
+
+    public Material mat_normal;
+    public Material mat_selected;
+
+    public GameObject panelParts;
+    public GameObject panelObstacles;
+
+    public GameObject obstaclePrefab;
+
+    private List<GameObject> obstacleButtons;
+
+    private void Awake()
+    {
+        _I = this;
+        panelParts.SetActive(false);
+        panelObstacles.SetActive(false);
+    }
+
+    public void ReplaceSelectedWith(GameObject n)
+    {
+        if (selected == null) return;
+
+        GameObject g = Instantiate(n);
+
+        Part p = g.GetComponent<Part>();
+        // Needs both neighbours. The new piece takes over both links.
+        selected.objectNext.objectPrev = p;
+        p.objectNext = selected.objectNext;
+
+        selected.objectPrev.objectNext = p;
+        p.objectPrev = selected.objectPrev;
+
+        // Removed at once rather than at frame end.
+        DestroyImmediate(selected.gameObject);
+
+        selected = p;
+        SetSelected(selected);
+
+        RedoCoursePlacement();
+    }
+
+    public void SetSelected(Part p)
+    {
+        if (selected != null) selected.Selected(false);
+
+        selected = p;
+
+        selected.Selected(true);
+
+        panelParts.SetActive(selected.canChange);
+        // The obstacle panel shows only when the part has obstacles.
+        panelObstacles.SetActive(selected.obstacles.Length > 0);
+
+        // Old buttons are destroyed. Then one button per obstacle is cloned from the template and
+        // placed beside it.
+        if (obstacleButtons == null) obstacleButtons = new List<GameObject>();
+
+        for (int i = 0; i < obstacleButtons.Count; i++)
+        {
+            Destroy(obstacleButtons[i]);
+        }
+        obstacleButtons.Clear();
+
+        for (int i = 0; i < selected.obstacles.Length; i ++)
+        {
+            GameObject g = Instantiate(obstaclePrefab);
+            g.SetActive(true);
+            g.transform.SetParent(obstaclePrefab.transform.parent);
+            // SetParent keeps world scale by default, so local scale is reset.
+            g.GetComponent<RectTransform>().localScale = Vector3.one;
+            g.GetComponent<UISetObstacleButton>().prefab = selected.obstacles[i];
+
+            obstacleButtons.Add(g);
+        }
+    }
+
+    public void Deselect()
+    {
+        if (selected != null)
+        {
+            selected.Selected(false);
+
+            panelParts.SetActive(false);
+            panelObstacles.SetActive(false);
+        }
+        selected = null;
+    }
+
+    /// <summary>
+    /// Hides every obstacle of the selected part. A selection is required.
+    /// </summary>
+    public void SetObstacle()
+    {
+        for (int i = 0; i < selected.obstacles.Length; i++)
+        {
+            selected.obstacles[i].SetActive(false);
+        }
+    }
+
+    public void DeleteSelected()
+    {
+        if (selected == null) return;
+
+        Part p = selected.objectPrev;
+        Part n = selected.objectNext;
+
+        // Bridges the neighbours. Both must be present.
+        p.objectNext = n;
+        n.objectPrev = p;
+
+        Destroy(selected.gameObject);
+
+        panelParts.SetActive(false);
+        panelObstacles.SetActive(false);
+
+        RedoCoursePlacement();
+    }
+
+    /// <summary>
+    /// Walks forward from start so that each piece snaps to a predecessor that has already been
+    /// placed.
+    /// </summary>
+    public void RedoCoursePlacement()
+    {
+        Part p = start;
+
+        while(p != null)
+        {
+            if(p.objectPrev != null)
+            {
+                p.Set(p.objectPrev);
+            }
+            p = p.objectNext;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+[System.Serializable]
+public class zone : UnityEngine.MonoBehaviour
+{
+    public zone() : base() {
+    }
+
+    public virtual void Start() {
+        ((UnityEngine.Renderer)this.windIndicator.GetComponent(typeof(UnityEngine.Renderer))).enabled = false;
+    }
+
+    /// <summary>
+    /// Applied every physics step while a collider stays inside, so the push scales with time spent
+    /// in the zone; a collider without a Rigidbody causes a null reference.
+    /// </summary>
+    public virtual void OnTriggerStay(UnityEngine.Collider col) {
+        UnityEngine.Vector3 windDirection;
+        windDirection = (UnityEngine.Vector3)new UnityEngine.Vector3();
+        // The push always follows the indicator's forward axis, so rotating it changes the wind
+        // direction.
+        windDirection = (UnityEngine.Vector3)this.windIndicator.transform.forward;
+        ((UnityEngine.Rigidbody)col.GetComponent(typeof(UnityEngine.Rigidbody))).AddForce((windDirection * this.windPower), UnityEngine.ForceMode.Force);
+    }
+
+    // Script exec root
+    public virtual void Main() {
+    }
+
+    public UnityEngine.GameObject windIndicator;
+    public float windPower;
+}
