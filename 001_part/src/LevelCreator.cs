@@ -55,6 +55,7 @@ public class LevelCreator : MonoBehaviour
 
         objects = new List<GameObject>();
 
+        Serialization.I.ProcessFiles();
         List<string> strings = Serialization.I.LoadLevel(0);
 
         for (int i = 0; i < strings.Count; i ++)
