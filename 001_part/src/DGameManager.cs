@@ -40,7 +40,7 @@ public class DGameManager : MonoBehaviour {
 
         // These components are added at runtime rather than set up in the scene.
         gameObject.AddComponent<MenuIngame>();
-        gameObject.AddComponent<AudioSource>();
+        m_audio = gameObject.AddComponent<AudioSource>();
         // Loaded from Resources, replacing whatever was assigned in the inspector.
         coinPickupSound = Resources.Load("CoinPickUp", typeof(AudioClip)) as AudioClip;
         crossPromo = Resources.Load("CrossPromo", typeof(GameObject)) as GameObject;
