@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Manages selection and editing of the part chain and its obstacle buttons.
@@ -36,11 +37,56 @@ public class PartEditor : MonoBehaviour
 
     private List<GameObject> obstacleButtons;
 
+    public InputField nameField;
+
     private void Awake()
     {
         _I = this;
         panelParts.SetActive(false);
         panelObstacles.SetActive(false);
+    }
+
+    /// <summary>
+    /// A course handed over from the level list replaces the scene's own chain: its parts are linked
+    /// in file order.
+    /// </summary>
+    private void Start()
+    {
+        List<string> lines = Utility.instance.levelEditorObjects;
+        if (lines == null || lines.Count == 0) return;
+
+        nameField.text = Utility.instance.levelEditorName;
+        for (Part p = start; p != null; p = p.objectNext) Destroy(p.gameObject);
+        start = null;
+
+        // Line 0 is the name; each later line is the prefab index, position, Euler rotation and scale.
+        Part last = null;
+        for (int i = 1; i < lines.Count; i++)
+        {
+            float[] v = System.Array.ConvertAll(lines[i].Split(','), float.Parse);
+            GameObject g = Instantiate(LevelObjects.I.prefabs[(int)v[0]], new Vector3(v[1], v[2], v[3]), Quaternion.Euler(v[4], v[5], v[6])) as GameObject;
+            g.transform.localScale = new Vector3(v[7], v[8], v[9]);
+
+            Part p = g.GetComponent<Part>();
+            if (last == null) start = p;
+            else
+            {
+                last.objectNext = p;
+                p.objectPrev = last;
+            }
+            last = p;
+        }
+        RedoCoursePlacement();
+    }
+
+    /// <summary>
+    /// The editor's Save button: writes the chain from start under the name in the name field.
+    /// </summary>
+    public void SaveCourse()
+    {
+        List<GameObject> objects = new List<GameObject>();
+        for (Part p = start; p != null; p = p.objectNext) objects.Add(p.gameObject);
+        Serialization.I.SaveLevel(nameField.text, objects);
     }
 
     public void ReplaceSelectedWith(GameObject n)
