@@ -35,7 +35,7 @@ public class LevelTests : EngineTest
             Assert.Equal(made[i].name, creator.objects[i].name);
             Assert.Equal(was.position.ToString(), now.position.ToString());
             Assert.Equal(was.localScale.ToString(), now.localScale.ToString());
-            Assert.Equal((was.rotation * new Vector3(1, 2, 3)).ToString(), (now.rotation * new Vector3(1, 2, 3)).ToString());
+            Assert.True((was.rotation * new Vector3(1, 2, 3) - now.rotation * new Vector3(1, 2, 3)).magnitude < 0.01f);
         }
     }
 
