@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -113,6 +114,10 @@ public class EditorTests : EngineTest
         Assert.Same(chain[1], curve.objectNext);
         Assert.Equal(new Vector3(1, 0, 3).ToString(), chain[1].transform.position.ToString());
 
+        curve.canDelete = false;
+        Engine.Frame(() => editor.DeleteSelected());
+        Assert.Same(curve, chain[0].objectNext);
+        curve.canDelete = true;
         Engine.Frame(() => editor.DeleteSelected());
         Assert.Same(chain[1], chain[0].objectNext);
         Assert.Same(chain[0], chain[1].objectPrev);
@@ -150,16 +155,18 @@ public class EditorTests : EngineTest
     [Fact]
     public void ACoursePlayedFromTheListIsEditedAndSavedBackToTheList()
     {
-        Level("a.txt", "Course A\n1,0,0,0,0,0,0,1,1,1\n0,0,0,2,0,0,0,1,1,1\n");
+        Level("a.txt", "Course A\n1,0,0,0.5,0,0,0,1,1,1\n0,0,0,2,0,0,0,1,1,1\n");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Scenes();
         Application.LoadLevel("LevelEditorMenu");
         Engine.Frame();
         Engine.Frame(() => GameObject.Find("Course A").SendMessage("PreviewLevel"));
+        Assert.Equal(0.5f, GameObject.FindGameObjectsWithTag("Part")[0].transform.position.z);
         Engine.Frame(() => menu.PlaySelectedLevel());
         Engine.Frame();
         Assert.Equal("LevelEditor", Application.loadedLevelName);
         Assert.Equal(new[] { "Curve(Clone)", "Straight(Clone)" }, Chain(editor.start).Select(p => p.name));
-        Assert.Equal(new Vector3(1, 0, 1).ToString(), editor.start.objectNext.transform.position.ToString());
+        Assert.Equal(new Vector3(1, 0, 1.5f).ToString(), editor.start.objectNext.transform.position.ToString());
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Part").Length);
         Assert.Equal("Course A", editor.nameField.text);
 

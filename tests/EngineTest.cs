@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,10 +11,12 @@ using Xunit;
 public abstract class EngineTest : IDisposable
 {
     protected readonly string dir = Directory.CreateTempSubdirectory().FullName;
+    static readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
     protected EngineTest()
     {
         Engine.Reset();
+        CultureInfo.CurrentCulture = culture;
         Application.persistentDataPath = dir;
     }
 

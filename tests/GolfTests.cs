@@ -114,8 +114,10 @@ public class GolfTests : EngineTest
             area.GetComponent<zone>().windIndicator = indicator;
             area.GetComponent<zone>().windPower = 10;
             body = new GameObject("Ball", typeof(SphereCollider), typeof(Rigidbody)).GetComponent<Rigidbody>();
+            new GameObject("Post", typeof(SphereCollider));
         });
         Engine.Frame();
+        Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
         Assert.False(indicator.GetComponent<Renderer>().enabled);
         Assert.True(body.velocity.x > 0.1f && System.Math.Abs(body.velocity.z) < 1e-4f);
     }

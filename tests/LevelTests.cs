@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,6 +10,7 @@ public class LevelTests : EngineTest
     [Fact]
     public void LevelCreatorSavesAndLoadsTheSameObjects()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         LevelCreator creator = null;
         Open("Creator", () =>
         {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -63,7 +64,7 @@ public class PartEditor : MonoBehaviour
         Part last = null;
         for (int i = 1; i < lines.Count; i++)
         {
-            float[] v = System.Array.ConvertAll(lines[i].Split(','), float.Parse);
+            float[] v = System.Array.ConvertAll(lines[i].Split(','), f => float.Parse(f, CultureInfo.InvariantCulture));
             GameObject g = Instantiate(LevelObjects.I.prefabs[(int)v[0]], new Vector3(v[1], v[2], v[3]), Quaternion.Euler(v[4], v[5], v[6])) as GameObject;
             g.transform.localScale = new Vector3(v[7], v[8], v[9]);
 
@@ -172,7 +173,7 @@ public class PartEditor : MonoBehaviour
 
     public void DeleteSelected()
     {
-        if (selected == null) return;
+        if (selected == null || !selected.canDelete) return;
 
         Part p = selected.objectPrev;
         Part n = selected.objectNext;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -169,9 +170,9 @@ public class Serialization : MonoBehaviour
             sw.WriteLine(name);
             foreach (GameObject go in objects)
             {
-                string p = go.transform.position.x + "," + go.transform.position.y + "," + go.transform.position.z;
-                string r = go.transform.localEulerAngles.x + "," + go.transform.localEulerAngles.y + "," + go.transform.localEulerAngles.z;
-                string s = go.transform.localScale.x + "," + go.transform.localScale.y + "," + go.transform.localScale.z;
+                string p = go.transform.position.x.ToString(CultureInfo.InvariantCulture) + "," + go.transform.position.y.ToString(CultureInfo.InvariantCulture) + "," + go.transform.position.z.ToString(CultureInfo.InvariantCulture);
+                string r = go.transform.localEulerAngles.x.ToString(CultureInfo.InvariantCulture) + "," + go.transform.localEulerAngles.y.ToString(CultureInfo.InvariantCulture) + "," + go.transform.localEulerAngles.z.ToString(CultureInfo.InvariantCulture);
+                string s = go.transform.localScale.x.ToString(CultureInfo.InvariantCulture) + "," + go.transform.localScale.y.ToString(CultureInfo.InvariantCulture) + "," + go.transform.localScale.z.ToString(CultureInfo.InvariantCulture);
 
                 // Every object needs an ObjectInfo; the field order must match what LoadLevelInfo
                 // and PreviewLevel read.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -124,9 +125,9 @@ public class UILevelEditorMenu : MonoBehaviour
             {
                 string[] values = sL.objects[i].Split(',');
                 GameObject go = Instantiate(LevelObjects.I.prefabs[int.Parse(values[0])],
-                                                new Vector3(float.Parse(values[1]), float.Parse(values[2]), float.Parse(values[3])),
-                                                Quaternion.Euler(new Vector3(float.Parse(values[4]), float.Parse(values[5]), float.Parse(values[6])))) as GameObject;
-                go.transform.localScale = new Vector3(float.Parse(values[7]), float.Parse(values[8]), float.Parse(values[9]));
+                                                new Vector3(float.Parse(values[1], CultureInfo.InvariantCulture), float.Parse(values[2], CultureInfo.InvariantCulture), float.Parse(values[3], CultureInfo.InvariantCulture)),
+                                                Quaternion.Euler(new Vector3(float.Parse(values[4], CultureInfo.InvariantCulture), float.Parse(values[5], CultureInfo.InvariantCulture), float.Parse(values[6], CultureInfo.InvariantCulture)))) as GameObject;
+                go.transform.localScale = new Vector3(float.Parse(values[7], CultureInfo.InvariantCulture), float.Parse(values[8], CultureInfo.InvariantCulture), float.Parse(values[9], CultureInfo.InvariantCulture));
                 // Preview copies drop their Part so they are static and have no active obstacles.
                 if(go.GetComponent<Part>() != null)
                 {

@@ -11,7 +11,7 @@ public class zone : UnityEngine.MonoBehaviour
 
     /// <summary>
     /// Applied every physics step while a collider stays inside, so the push scales with time spent
-    /// in the zone; a collider without a Rigidbody causes a null reference.
+    /// in the zone; a collider without a Rigidbody is left alone.
     /// </summary>
     public virtual void OnTriggerStay(UnityEngine.Collider col) {
         UnityEngine.Vector3 windDirection;
@@ -19,6 +19,7 @@ public class zone : UnityEngine.MonoBehaviour
         // The push always follows the indicator's forward axis, so rotating it changes the wind
         // direction.
         windDirection = (UnityEngine.Vector3)this.windIndicator.transform.forward;
+        if (col.GetComponent(typeof(UnityEngine.Rigidbody)) != null)
         ((UnityEngine.Rigidbody)col.GetComponent(typeof(UnityEngine.Rigidbody))).AddForce((windDirection * this.windPower), UnityEngine.ForceMode.Force);
     }
 
