@@ -15,7 +15,7 @@ public class GolfMenu : UnityEngine.MonoBehaviour
     }
 
     public virtual void SetShotsLeft(int shots) {
-        this.shotsLeft = (int)shots;
+        this.shotsLeft = shots;
     }
 
     public virtual void AddMenuCleared() {
@@ -39,8 +39,8 @@ public class GolfMenu : UnityEngine.MonoBehaviour
     }
 
     public virtual void OnGUI() {
-        float w = (float)UnityEngine.Screen.width;
-        float h = (float)UnityEngine.Screen.height;
+        float w = UnityEngine.Screen.width;
+        float h = UnityEngine.Screen.height;
         if (this.ingame) {
             UnityEngine.GUI.Label(new UnityEngine.Rect(w * 0.02f, h * 0.02f, w * 0.3f, h * 0.1f), "Shots left: " + this.shotsLeft);
         }
@@ -52,7 +52,7 @@ public class GolfMenu : UnityEngine.MonoBehaviour
         UnityEngine.GUI.Label(rect, this.title);
         rect.y += h * 0.2f;
         if (shown == "Cleared" && UnityEngine.GUI.Button(rect, "Next")) {
-            UnityEngine.Application.LoadLevel((int)(UnityEngine.Application.loadedLevel + 1));
+            UnityEngine.Application.LoadLevel(UnityEngine.Application.loadedLevel + 1);
         }
         if (shown == "GameOver" && UnityEngine.GUI.Button(rect, "Continue")) {
             this.screen = null;
@@ -64,7 +64,7 @@ public class GolfMenu : UnityEngine.MonoBehaviour
         }
         rect.y += h * 0.2f;
         if (shown != "Editor" && UnityEngine.GUI.Button(rect, "Menu")) {
-            UnityEngine.Application.LoadLevel((string)"MainMenu");
+            UnityEngine.Application.LoadLevel("MainMenu");
         }
     }
 

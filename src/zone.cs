@@ -2,9 +2,6 @@ using System;
 [System.Serializable]
 public class zone : UnityEngine.MonoBehaviour
 {
-    public zone() : base() {
-    }
-
     public virtual void Start() {
         ((UnityEngine.Renderer)this.windIndicator.GetComponent(typeof(UnityEngine.Renderer))).enabled = false;
     }
@@ -14,11 +11,9 @@ public class zone : UnityEngine.MonoBehaviour
     /// in the zone; a collider without a Rigidbody is left alone.
     /// </summary>
     public virtual void OnTriggerStay(UnityEngine.Collider col) {
-        UnityEngine.Vector3 windDirection;
-        windDirection = (UnityEngine.Vector3)new UnityEngine.Vector3();
         // The push always follows the indicator's forward axis, so rotating it changes the wind
         // direction.
-        windDirection = (UnityEngine.Vector3)this.windIndicator.transform.forward;
+        UnityEngine.Vector3 windDirection = this.windIndicator.transform.forward;
         if (col.GetComponent(typeof(UnityEngine.Rigidbody)) != null)
         ((UnityEngine.Rigidbody)col.GetComponent(typeof(UnityEngine.Rigidbody))).AddForce((windDirection * this.windPower), UnityEngine.ForceMode.Force);
     }
