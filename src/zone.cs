@@ -14,8 +14,10 @@ public class zone : UnityEngine.MonoBehaviour
         // The push always follows the indicator's forward axis, so rotating it changes the wind
         // direction.
         UnityEngine.Vector3 windDirection = this.windIndicator.transform.forward;
-        if (col.GetComponent(typeof(UnityEngine.Rigidbody)) != null)
-        ((UnityEngine.Rigidbody)col.GetComponent(typeof(UnityEngine.Rigidbody))).AddForce((windDirection * this.windPower), UnityEngine.ForceMode.Force);
+        UnityEngine.Rigidbody body = (UnityEngine.Rigidbody)col.GetComponent(typeof(UnityEngine.Rigidbody));
+        if (body != null) {
+            body.AddForce((windDirection * this.windPower), UnityEngine.ForceMode.Force);
+        }
     }
 
     // Script exec root
