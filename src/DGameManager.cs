@@ -33,7 +33,6 @@ public class DGameManager : MonoBehaviour {
     void Start()
     {
         util = Utility.instance;
-        m_audio = gameObject.GetComponent<AudioSource>();
         car = GameObject.FindGameObjectWithTag("car").transform;
         maxCoins = GameObject.FindGameObjectsWithTag("Coin").Length;
         coins = GameObject.FindGameObjectsWithTag("Coin");
